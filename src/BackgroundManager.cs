@@ -85,14 +85,15 @@ public class BackgroundManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Returns the first inactive pooled tile; when all are in use it builds a new one from the
-    /// first prefab and adds it to the pool.
+    /// Returns the first inactive pooled tile that no index holds yet (a hidden tile keeps its
+    /// index, to be shown again there); when all are in use it builds a new one from the first
+    /// prefab and adds it to the pool.
     /// </summary>
     GameObject GetRandomBg()
     {
         for(int i=0;i<BgPool.Count;i++)
         {
-            if(!BgPool[i].activeInHierarchy)
+            if(!BgPool[i].activeInHierarchy && !BgList.Exists(b => b.Go == BgPool[i]))
             {
                 BgPool[i].SetActive(true);
                 return BgPool[i];

@@ -111,7 +111,7 @@ public class GameManager : MonoBehaviour {
 	}
 
 	public void UseCoins(float amount){
-		coins += (int)amount;
+		coins -= (int)amount;
 		saveCoins ();
 	}
 
@@ -406,6 +406,8 @@ public class GameManager : MonoBehaviour {
 				coins += coinss;
 				ShowCoins();
 				currentStreak++;
+				ScoreManager.UpdateScore();
+				StreakManager.UpdateStreak();
 				if(Social.localUser.authenticated){
 					PlayGamesPlatform.Instance.Events.IncrementEvent ("YOUR_EVENT_ID_SURVIVOR_WARRIOR", 1);
 					// These tests use >=, so every win at or past a threshold reports that
@@ -449,6 +451,7 @@ public class GameManager : MonoBehaviour {
             }
 			else{
 				currentStreak = 0;
+				StreakManager.ResetStreak();
 
                 PlayerWon = false;
 
@@ -957,7 +960,7 @@ public class GameManager : MonoBehaviour {
     public int Coins
     {
 		get {
-			return 99998888;
+			return coins;
 		}
 		set{
 			coins = value;

@@ -15,7 +15,7 @@ public class Instructions : MonoBehaviour
 
     void Awake()
     {
-        // Sets timeScale to zero when the panel loads; this class never sets it back.
+        // Sets timeScale to zero when the panel loads; OK sets it back to one.
         Time.timeScale = 0.0f;
     }
 
@@ -26,6 +26,7 @@ public class Instructions : MonoBehaviour
 
 	void HandleOkClick()
 	{
+		Time.timeScale = 1.0f;
 		ShowCounter();
 	}
 	

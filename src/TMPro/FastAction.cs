@@ -39,11 +39,11 @@ namespace TMPro
             LinkedListNode<Action> curr = delegates.First;
             while (curr != null)
             {
+                LinkedListNode<Action> next = curr.Next;
                 curr.Value();
-                // Next is read after the call. A callback that removes itself ends this pass,
-                // since a removed node's Next is null. Callbacks added during the pass still run
-                // in it.
-                curr = curr.Next;
+                // Next is read after the call, so callbacks added during the pass still run in
+                // it; a callback that removed itself has no Next, so the one read before goes on.
+                curr = curr.List != null ? curr.Next : next;
             }
         }
     }
@@ -79,8 +79,9 @@ namespace TMPro
             LinkedListNode<Action<A>> curr = delegates.First;
             while (curr != null)
             {
+                LinkedListNode<Action<A>> next = curr.Next;
                 curr.Value(a);
-                curr = curr.Next;
+                curr = curr.List != null ? curr.Next : next;
             }
         }
     }
@@ -113,8 +114,9 @@ namespace TMPro
             LinkedListNode<Action<A, B>> curr = delegates.First;
             while (curr != null)
             {
+                LinkedListNode<Action<A, B>> next = curr.Next;
                 curr.Value(a, b);
-                curr = curr.Next;
+                curr = curr.List != null ? curr.Next : next;
             }
         }
     }
@@ -147,8 +149,9 @@ namespace TMPro
             LinkedListNode<Action<A, B, C>> curr = delegates.First;
             while (curr != null)
             {
+                LinkedListNode<Action<A, B, C>> next = curr.Next;
                 curr.Value(a, b, c);
-                curr = curr.Next;
+                curr = curr.List != null ? curr.Next : next;
             }
         }
     }

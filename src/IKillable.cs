@@ -1,0 +1,7 @@
+/// <summary>
+/// A fighter that can be killed outright.
+/// </summary>
+public interface IKillable
+{
+	void Kill();
+}
