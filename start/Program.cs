@@ -1,4 +1,4 @@
-// The start: plays Unity's part. It builds the scene, then runs one frame after each typed command:
+// The start: plays Unity's part. It builds the scene, then runs one frame for each typed command:
 //   look | click NAME | key NAME | wait SECONDS | background | foreground
 // What the game logs goes to the console. End of input or Application.Quit ends it after OnApplicationQuit.
 using System;
@@ -28,7 +28,8 @@ public static class Program
 
 public static class Commands
 {
-	/// <summary>Runs one typed command, then one frame (wait runs its own frames); returns what it prints.</summary>
+	/// <summary>Runs one typed command and one frame (a click is that frame's input; wait runs its own
+	/// frames); returns what it prints.</summary>
 	public static string Run(string line)
 	{
 		string[] words = line.Trim().Split(new[] { ' ' }, 2, StringSplitOptions.RemoveEmptyEntries);
@@ -38,7 +39,7 @@ public static class Commands
 		switch (words[0])
 		{
 			case "look": output = Look(); break;
-			case "click": output = Click(arg); break;
+			case "click": Engine.Step(() => output = Click(arg)); return output;
 			case "key":
 				if (!Enum.TryParse(arg, true, out KeyCode key)) return "no key " + arg + "\n";
 				Engine.PressKey(key);

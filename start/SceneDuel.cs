@@ -44,8 +44,13 @@ public partial class Scene
 		MakeText("SessionStreak", scores, "0").gameObject.AddComponent<StreakManager>();
 		MakeText("LongestStreak", scores, "").gameObject.AddComponent<LongestStreak>();
 		camera.gameObject.AddComponent<CameraFollow>();
+		GameObject sky = Obj("Sky", camera.transform, typeof(SpriteRenderer), typeof(SpriteFillCamera));
+		sky.GetComponent<SpriteRenderer>().sprite = Blank("Sky");
+		sky.transform.localPosition = new Vector3(0, 0, 20);
+		Obj("Haze", null, typeof(PlaneFillCamera));
 
-		startCounter = MakeText("StartCounter", canvas, "3 2 1 Fight!").gameObject;
+		startCounter = Obj("StartCounter", canvas, typeof(Animator));
+		startCounter.GetComponent<Animator>().AddClip(null, 0.5f).Show(MakeText("Count", startCounter.transform, "3 2 1 Fight!").gameObject);
 		startCounter.SetActive(false);
 		instructions = Obj("Instructions", canvas, typeof(Instructions));
 		MakeText("Text", instructions.transform, "Attack when the rival comes close. Skill: blind (Ninja, Samurai) or block (Spartan).");

@@ -28,6 +28,7 @@ namespace GooglePlayGames
 			Debug.Log("Play Games: signed in");
 			callback(true);
 		}
+		internal void Forget() { signedIn = false; }
 		public void SignOut()
 		{
 			signedIn = false;

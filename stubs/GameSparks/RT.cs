@@ -71,7 +71,7 @@ namespace GameSparks.RT
 			switch ((string)m["@class"])
 			{
 				case ".RTJoined":
-					PeerId = (int)m["peerId"];
+					PeerId = (int?)m["peerId"];
 					break;
 				case ".RTPacket":
 					onPacket(new RTPacket { OpCode = (int)m["opCode"], Sender = (int)m["sender"], Data = RTData.FromJson(m["data"].AsObject()) });

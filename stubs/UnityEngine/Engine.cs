@@ -75,12 +75,14 @@ namespace UnityEngine
 			QuitRequested = false;
 			Log.Clear(); Sounds.Clear(); Errors.Clear();
 			PlayerPrefs.Load();
-			GooglePlayGames.PlayGamesPlatform.Instance.SignOut();
+			GooglePlayGames.PlayGamesPlatform.Instance.Forget();
 			Social.Restore();
 			Log.Clear();
 		}
 
-		public static void Step()
+		/// <summary>host: one frame; input (a press, a click) is handled after the frame's Start calls,
+		/// before Update, as Unity's event system does.</summary>
+		public static void Step(Action input = null)
 		{
 			const float dt = 1f / 60f;
 			Time.unscaledDeltaTime = dt;
@@ -94,6 +96,7 @@ namespace UnityEngine
 
 			foreach (Component c in behaviours.ToList())
 				if (c is MonoBehaviour mb && !mb.started && mb.isActiveAndEnabled) { mb.started = true; Call(mb, "Start"); }
+			input?.Invoke();
 			Triggers();
 			foreach (Component c in behaviours.ToList())
 				if (c is MonoBehaviour mb && mb.started && mb.isActiveAndEnabled && !mb.destroyed) Call(mb, "Update");
@@ -353,7 +356,7 @@ namespace UnityEngine
 			if (from is Behaviour fb) ((Behaviour)to).enabled = fb.enabled;
 			for (Type t = from.GetType(); t != typeof(MonoBehaviour) && t != typeof(Behaviour) && t != typeof(Component); t = t.BaseType)
 				foreach (FieldInfo f in t.GetFields(Any | BindingFlags.DeclaredOnly))
-					if ((f.IsPublic || f.IsDefined(typeof(SerializeField))) && !f.IsNotSerialized && !f.IsInitOnly
+					if ((f.IsPublic || f.IsDefined(typeof(SerializeField))) && !f.IsDefined(typeof(NonSerializedAttribute)) && !f.IsInitOnly
 						&& !typeof(Delegate).IsAssignableFrom(f.FieldType) && !typeof(IDictionary).IsAssignableFrom(f.FieldType))
 						f.SetValue(to, Remap(f.GetValue(from), map));
 		}

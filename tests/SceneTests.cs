@@ -1,0 +1,53 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+/// <summary>Scenery (job 10) and GiftCoins (job 14), played from the start.</summary>
+public class SceneTests
+{
+	static float[] Shown(string name)
+	{
+		return Object.FindObjectsOfType<SpriteRenderer>().Where(s => s.name.StartsWith(name))
+			.Select(s => s.transform.position.x).OrderBy(x => x).ToArray();
+	}
+
+	[Fact]
+	public void TilesAndStagesFollowTheCameraAndAReturnShowsTheSameTilesAgain()
+	{
+		Scene scene = Play.Launch();
+		Assert.Equal(new[] { -10f, 0f, 10f }, Shown("BackgroundTile"));
+		for (int x = 0; x <= 60; x += 5)
+		{
+			scene.camera.transform.position = new Vector3(x, 0, -10);
+			Play.Do("wait 0.1");
+		}
+		Assert.Equal(new[] { 50f, 60f, 70f }, Shown("BackgroundTile"));
+		Assert.Equal(new[] { 40f, 60f }, Shown("Backyard").Concat(Shown("Temple")).OrderBy(x => x));
+		for (int x = 60; x >= 0; x -= 5)
+		{
+			scene.camera.transform.position = new Vector3(x, 0, -10);
+			Play.Do("wait 0.1");
+		}
+		Assert.Equal(new[] { -10f, 0f, 10f }, Shown("BackgroundTile"));
+	}
+
+	[Fact]
+	public void SkyFillsTheViewAndHazeSitsBeforeTheCamera()
+	{
+		Scene scene = Play.Launch();
+		Transform sky = scene.camera.transform.Find("Sky");
+		Assert.Equal(new Vector3(10f * 1920 / 1080, 10f, 1f), sky.localScale);
+		Transform haze = Object.FindObjectOfType<PlaneFillCamera>().transform;
+		Assert.Equal(scene.camera.transform.position.z + scene.camera.nearClipPlane + 0.01f, haze.position.z, 3);
+	}
+
+	[Fact]
+	public void GiftCoinsKeepsTheStartAndTheCurrentTimeLoggedOnQuit()
+	{
+		Play.Launch();
+		Play.Do("wait 0.5");
+		Play.Quit();
+		Assert.Contains("current date:" + GiftCoins.CurrentDate, Engine.Log);
+		Assert.True(System.DateTime.FromBinary(long.Parse(GiftCoins.Now)) >= GiftCoins.CurrentDate);
+	}
+}
