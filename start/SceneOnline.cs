@@ -31,6 +31,12 @@ public partial class Scene
 			MakeText("Title", signIn.transform, id == "SignIn" ? "Sign in to play online" : "Signed out.");
 			MakeText("UserName", signIn.transform, "Player: " + user);
 			MakeButton("Login", signIn.transform, "Sign in").onClick.AddListener(() => GameSparksManager.Instance.Login(user, password));
+			MakeButton("Close", signIn.transform, "Close").gameObject.AddComponent<HideScreen>().screenID = id;
+			ShowPopup help = MakeButton("Help", signIn.transform, "?").gameObject.AddComponent<ShowPopup>();
+			help.showType = ShowPopup.ShowType.OnClick;
+			help.title = "Online duel";
+			help.content = "Sign in, find a rival, choose your fighter.";
+			help.showCancelButton = false;
 		}
 
 		Matchmaker matchmaker = Screen<Matchmaker>(screens, "Matchmaker");
@@ -38,6 +44,9 @@ public partial class Scene
 		matchmaker.findButton = MakeButton("Find", matchmaker.transform, "Find a rival");
 		matchmaker.startButton = MakeButton("StartMatch", matchmaker.transform, "Start");
 		matchmaker.logoutButton = MakeButton("Logout", matchmaker.transform, "Sign out");
+		GoBackScreen back = MakeButton("Back", matchmaker.transform, "Back").gameObject.AddComponent<GoBackScreen>();
+		back.showType = GoBackScreen.ShowType.OnClick;
+		back.fallBackID = "SignIn";
 
 		UIScreen left = Screen<UIScreen>(screens, "LeaveSession");
 		MakeText("Text", left.transform, "Your rival left the match.");

@@ -95,6 +95,11 @@ public class OnlineTests : IDisposable
 		Assert.Contains("[Login: Sign in]", Until("screen Screen [SignIn]: \"Sign in to play online\" \"Player: " + ann + "\""));
 		Play.Do("click Login");
 		Until("screen Screen [Matchmaker]: \"\" [Find: Find a rival] [Logout: Sign out]");
+		// Back goes to the screen before in the history, and signing in comes here again.
+		Play.Do("click Back", "wait 0.4");
+		Until("screen Screen [SignIn]");
+		Play.Do("click Login");
+		Until("screen Screen [Matchmaker]: \"\" [Find: Find a rival] [Logout: Sign out]");
 		Play.Do("click Find");
 		Until("\"Looking for players...\" [Logout: Sign out]");
 

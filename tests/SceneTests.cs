@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Scenery (job 10) and GiftCoins (job 14), played from the start.</summary>
+/// <summary>Screens (job 9), scenery (job 10) and GiftCoins (job 14), played from the start.</summary>
 public class SceneTests
 {
 	static float[] Shown(string name)
@@ -49,5 +49,26 @@ public class SceneTests
 		Play.Quit();
 		Assert.Contains("current date:" + GiftCoins.CurrentDate, Engine.Log);
 		Assert.True(System.DateTime.FromBinary(long.Parse(GiftCoins.Now)) >= GiftCoins.CurrentDate);
+	}
+
+	[Fact]
+	public void ScreensShowOverThePanelAPopupOpensOnClickAndEachClosesWithItsFade()
+	{
+		Play.Launch();
+		Play.Do("click Online");
+		Assert.Contains("screen Screen [SignIn]: \"Sign in to play online\"", Play.Do("look"));
+		Play.Do("click Help");
+		string look = Play.Do("look");
+		Assert.Contains("panel WelcomePanel", look);
+		Assert.Contains("screen Screen [SignIn]", look);
+		Assert.Contains("screen Screen [Popup]: \"Online duel\" \"Sign in, find a rival, choose your fighter.\" [PopupOK: OK]\n", look);
+		Play.Do("click PopupOK", "wait 0.4");
+		look = Play.Do("look");
+		Assert.DoesNotContain("[Popup]", look);
+		Assert.Contains("[SignIn]", look);
+		Play.Do("click Close", "wait 0.4");
+		Assert.DoesNotContain("screen", Play.Do("look"));
+		Play.Do("click Online");
+		Assert.Contains("[SignIn]", Play.Do("look"));
 	}
 }

@@ -90,6 +90,11 @@ namespace UnityEngine
 			foreach (RequireComponent req in type.GetCustomAttributes(typeof(RequireComponent), true))
 				if (GetComponent(req.type) == null) AddComponent(req.type);
 			Component c = (Component)Activator.CreateInstance(type, true);
+			// Unity's serializer never leaves a serialized UnityEvent null.
+			for (Type t = type; t != typeof(MonoBehaviour) && t != null; t = t.BaseType)
+				foreach (var f in t.GetFields(Engine.Any | System.Reflection.BindingFlags.DeclaredOnly))
+					if (typeof(Events.UnityEventBase).IsAssignableFrom(f.FieldType) && f.GetValue(c) == null && (f.IsPublic || f.IsDefined(typeof(SerializeField), false)))
+						f.SetValue(c, Activator.CreateInstance(f.FieldType));
 			c.Attach(this);
 			components.Add(c);
 			Engine.Added(c);
