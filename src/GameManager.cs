@@ -193,6 +193,7 @@ public class GameManager : MonoBehaviour {
 		if(GameSparksManager.Instance)
 		{
 			GameSparksManager.Instance.onRTPacket.RemoveListener(OnRTPacket);
+			GameSparksManager.Instance.onRTSessionLeave.RemoveListener(RoundEnd);
 		}
 
 		EventManager.DeathTrigger -= OnDeathTrigger;
@@ -207,6 +208,8 @@ public class GameManager : MonoBehaviour {
 		if(GameSparksManager.Instance)
 		{
 			GameSparksManager.Instance.onRTPacket.AddListener(OnRTPacket);
+			// A rival leaving ends the round, before isMultiplayer is cleared under it.
+			GameSparksManager.Instance.onRTSessionLeave.AddListener(RoundEnd);
 		}
 
 		EventManager.DeathTrigger += OnDeathTrigger;

@@ -142,6 +142,8 @@ public class OnlineTests : IDisposable
 		rival.StandardInput.Close();
 		Until("screen Screen [LeaveSession]: \"Your rival left the match.\" [FindAnother: Find another rival]", 20f);
 		Assert.False(GameManager.Instance.isMultiplayer);
+		Play.Do("wait 0.5");
+		Assert.Empty(Engine.Errors);
 		Play.Do("click FindAnother");
 		Until("screen Screen [Matchmaker]");
 		Play.Do("click Logout");
