@@ -406,7 +406,7 @@ public class GameManager : MonoBehaviour {
 
                 coss = playerLevel < 10 ? coss * 1.5f : coss;
                 XPManager.Instance.GrantXp(coss);
-				coins += coinss;
+				GiveCoins(coinss);
 				ShowCoins();
 				currentStreak++;
 				ScoreManager.UpdateScore();

@@ -76,6 +76,8 @@ public class InGamePanel : MonoBehaviour
 				failedAd.SetActive(true);
 				break;
 		}
+		// The ad is over: the duel goes on from the pause menu it was asked from.
+		GameManager.Instance.UnPause();
 	}
 	#endregion
 }

@@ -228,4 +228,19 @@ public class DuelTests
 		Play.Do("wait 1.1");
 		Assert.Same(corpse, pools.GetPooledCorpse());
 	}
+
+	[Fact]
+	public void AWinsCoinsAreSavedAtOnceAndTheRestWhenTheGameGoesToTheBackground()
+	{
+		Fight();
+		Win();
+		Play.Launch(Play.Prefs);
+		Play.Do("click Play", "click Ninja", "click InstructionsOK");
+		Assert.Contains("\"coins: 5\" \"level: 0\" \"xp: 0/50\"", Line("panel InGamePanel"));
+		Win();
+		Play.Do("background");
+		Play.Launch(Play.Prefs);
+		Play.Do("click Play", "click Ninja");
+		Assert.Contains("\"coins: 10\" \"level: 0\" \"xp: 30/50\"", Line("panel InGamePanel"));
+	}
 }

@@ -58,6 +58,7 @@ public class MenuTests
 		Assert.Contains("[MoreCoins] [Achievements] [Leaderboard] [GoogleSignIn] \"coins: 0\"", Panel("PausePanel"));
 		Play.Do("click MoreCoins");
 		Assert.Contains("\"coins: 35\"", Panel("InGamePanel"));
+		Assert.Equal(1f, Time.timeScale);
 		Play.Do("click Pause");
 		Assert.Contains("[MoreCoins (off)] [Achievements] [Leaderboard] [GoogleSignIn] \"coins: 35\"", Panel("PausePanel"));
 		Play.Do("click Continue");
