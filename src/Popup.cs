@@ -63,6 +63,8 @@ public class Popup : UIScreen
 		Popup popup = obj.GetComponent<Popup>();
 		popup.titleText.text = title;
 		popup.contentText.text = content;
+		// A password popup hides the content; a reused instance shows it again.
+		popup.contentText.gameObject.SetActive(true);
 
 		popup.okButtton.gameObject.SetActive(showOk);
 		popup.cancelButtton.gameObject.SetActive(showCancel);

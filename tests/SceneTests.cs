@@ -71,4 +71,22 @@ public class SceneTests
 		Play.Do("click Online");
 		Assert.Contains("[SignIn]", Play.Do("look"));
 	}
+
+	[Fact]
+	public void ConfirmationAnswersByItsButtonsAndAMismatchedPasswordAsksToRetry()
+	{
+		Play.Launch();
+		string answer = null;
+		Popup.ShowConfirmation("Leave the match?", () => answer = "ok", () => answer = "cancel");
+		Play.Do("click PopupCancel", "wait 0.4");
+		Assert.Equal("cancel", answer);
+		Assert.DoesNotContain("[Popup]", Play.Do("look"));
+		Popup.ShowPasswordConfirmation("Password", false, () => answer = "match");
+		Assert.Contains("screen Screen [Popup]: \"Password\" [PopupOK: OK] [PopupCancel: Cancel]\n", Play.Do("look"));
+		Play.Do("click PopupOK", "wait 0.4");
+		Assert.Contains("screen Screen [Popup]: \"\" \"Password doesn't match. / Try again?\" [PopupOK: OK] [PopupCancel: Cancel]", Play.Do("look"));
+		Play.Do("click PopupOK", "wait 0.4");
+		Assert.Contains("screen Screen [Popup]: \"Password\" [PopupOK", Play.Do("look"));
+		Assert.Equal("cancel", answer);
+	}
 }
