@@ -193,7 +193,7 @@ public class GameManager : MonoBehaviour {
 		if(GameSparksManager.Instance)
 		{
 			GameSparksManager.Instance.onRTPacket.RemoveListener(OnRTPacket);
-			GameSparksManager.Instance.onRTSessionLeave.RemoveListener(RoundEnd);
+			GameSparksManager.Instance.onRTSessionLeave.RemoveListener(OnRTSessionLeave);
 		}
 
 		EventManager.DeathTrigger -= OnDeathTrigger;
@@ -208,8 +208,7 @@ public class GameManager : MonoBehaviour {
 		if(GameSparksManager.Instance)
 		{
 			GameSparksManager.Instance.onRTPacket.AddListener(OnRTPacket);
-			// A rival leaving ends the round, before isMultiplayer is cleared under it.
-			GameSparksManager.Instance.onRTSessionLeave.AddListener(RoundEnd);
+			GameSparksManager.Instance.onRTSessionLeave.AddListener(OnRTSessionLeave);
 		}
 
 		EventManager.DeathTrigger += OnDeathTrigger;
@@ -265,6 +264,18 @@ public class GameManager : MonoBehaviour {
 
 			default:
 				break;
+		}
+	}
+
+	void OnRTSessionLeave()
+	{
+		// A rival leaving ends the match before isMultiplayer is cleared under it: no round goes on
+		// or begins, and the duel under way, if any, stops.
+		StopAllCoroutines();
+		RoundEnd();
+		if (playerInstance != null && opponentInstance != null)
+		{
+			StopGame();
 		}
 	}
 

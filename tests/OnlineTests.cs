@@ -137,13 +137,15 @@ public class OnlineTests : IDisposable
 		Assert.False(RivalSaid("{Victory}") || RivalSaid("{Draw}"), RivalOutput());
 		Assert.Contains("panel InGamePanel: [Attack] [Skill] [Pause] \"coins: 0\" \"level: 0\" \"xp: 0/50\" \"streak: 0\"", RivalOutput());
 
-		// The rival quits: this side is told and shows the leave-session screen; from there back to
+		// The rival quits before the next round: this side is told and shows the leave-session screen,
+		// and no round begins; from there back to
 		// the matchmaker, whose sign-out shows the signed-out screen with its sign-in button.
-		rival.StandardInput.Close();
+		rival.Kill();
 		Until("screen Screen [LeaveSession]: \"Your rival left the match.\" [FindAnother: Find another rival]", 20f);
 		Assert.False(GameManager.Instance.isMultiplayer);
-		Play.Do("wait 0.5");
+		Play.Do("wait 2");
 		Assert.Empty(Engine.Errors);
+		Assert.DoesNotContain("fighter", Commands.Look());
 		Play.Do("click FindAnother");
 		Until("screen Screen [Matchmaker]");
 		Play.Do("click Logout");
