@@ -7,7 +7,7 @@ using UnityEngine;
 
 namespace DG.Tweening
 {
-	public enum Ease { Unset, Linear, InQuad, OutQuad, InOutQuad, OutExpo }
+	public enum Ease { OutQuad, OutExpo }
 	public delegate void TweenCallback();
 
 	public class Tween
@@ -21,14 +21,8 @@ namespace DG.Tweening
 
 		internal static float Shape(Ease ease, float t)
 		{
-			switch (ease)
-			{
-				case Ease.Linear: return t;
-				case Ease.InQuad: return t * t;
-				case Ease.InOutQuad: return t < 0.5f ? 2 * t * t : 1 - 2 * (1 - t) * (1 - t);
-				case Ease.OutExpo: return t >= 1 ? 1 : 1 - (float)Math.Pow(2, -10 * t);
-				default: return 1 - (1 - t) * (1 - t);
-			}
+			if (ease == Ease.OutExpo) return t >= 1 ? 1 : 1 - (float)Math.Pow(2, -10 * t);
+			return 1 - (1 - t) * (1 - t);
 		}
 	}
 	public class Tweener : Tween { }

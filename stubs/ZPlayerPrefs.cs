@@ -48,7 +48,6 @@ public static class ZPlayerPrefs
 	public static int GetInt(string name, int fallback = 0) { string v = Get(name); return v == null ? fallback : int.Parse(v, CultureInfo.InvariantCulture); }
 	public static float GetFloat(string name, float fallback = 0f) { string v = Get(name); return v == null ? fallback : float.Parse(v, CultureInfo.InvariantCulture); }
 	public static string GetString(string name, string fallback = "") { return Get(name) ?? fallback; }
-	public static bool HasKey(string name) { return PlayerPrefs.HasKey(Name(name)); }
 	public static void Save() { PlayerPrefs.Save(); }
 	public static void DeleteAll() { PlayerPrefs.DeleteAll(); }
 }

@@ -180,7 +180,7 @@ public class DuelTests
 		var block = new MaterialPropertyBlock();
 		Player.GetComponent<SpriteRenderer>().GetPropertyBlock(block);
 		Texture2D worn = (Texture2D)block.GetTexture("_MainTex");
-		Assert.Contains(worn.GetPixel(0, 0), Player.GetComponent<PaletteSwapper>().palettes.Select(p => p.newColors[0]));
+		Assert.Contains(worn.GetPixels()[0], Player.GetComponent<PaletteSwapper>().palettes.Select(p => p.newColors[0]));
 
 		PressAt(1.3f, "Attack");
 		Play.Do("wait 0.1");

@@ -8,13 +8,11 @@ namespace GameSparks.Api.Responses
 	public class AuthenticationResponse : GSTypedResponse
 	{
 		public AuthenticationResponse(JsonObject data) : base(data) { }
-		public string DisplayName => Text("displayName");
 	}
 
 	public class RegistrationResponse : GSTypedResponse
 	{
 		public RegistrationResponse(JsonObject data) : base(data) { }
-		public string DisplayName => Text("displayName");
 	}
 
 	public class MatchmakingResponse : GSTypedResponse

@@ -9,8 +9,7 @@ namespace UnityEngine
 {
 	public class Camera : Behaviour
 	{
-		public bool orthographic = true;
-		public float orthographicSize = 5f, fieldOfView = 60f, nearClipPlane = 0.3f, farClipPlane = 1000f;
+		public float orthographicSize = 5f, fieldOfView = 60f, nearClipPlane = 0.3f;
 		public float aspect { get { return (float)Screen.width / Screen.height; } }
 		public static Camera main { get { return Object.FindObjectsOfType<Camera>().FirstOrDefault(c => c.enabled && c.CompareTag("MainCamera")); } }
 	}
@@ -36,8 +35,6 @@ namespace UnityEngine
 		}
 		public Color[] GetPixels() { return (Color[])pixels.Clone(); }
 		public void SetPixels(Color[] colors) { pixels = (Color[])colors.Clone(); }
-		public Color GetPixel(int x, int y) { return pixels[y * width + x]; }
-		public void SetPixel(int x, int y, Color c) { pixels[y * width + x] = c; }
 		public void Apply() { }
 	}
 
@@ -78,7 +75,6 @@ namespace UnityEngine
 	{
 		public Sprite sprite;
 		public Color color = Color.white;
-		public bool flipX;
 		public override Bounds bounds
 		{
 			get { return sprite == null ? base.bounds : new Bounds(transform.position, Vector3.Scale(sprite.bounds.size, transform.lossyScale)); }
@@ -89,10 +85,7 @@ namespace UnityEngine
 	{
 		/// <summary>host: particles emitted so far.</summary>
 		[NonSerialized] public int emitted;
-		[NonSerialized] public bool isPlaying;
 		public void Emit(int count) { emitted += count; }
-		public void Play() { isPlaying = true; }
-		public void Stop() { isPlaying = false; }
 	}
 
 	public class AudioClip : Object
@@ -105,10 +98,7 @@ namespace UnityEngine
 
 	public class AudioSource : Behaviour
 	{
-		public AudioClip clip;
-		public float volume = 1f;
 		public void PlayOneShot(AudioClip clip, float volumeScale = 1f) { Engine.Sounds.Add(clip == null ? "none" : clip.name); }
-		public void Play() { PlayOneShot(clip); }
 	}
 
 	/// <summary>A clip the host gives an Animator: started by a bool turning true or a trigger, or, with no
@@ -147,7 +137,6 @@ namespace UnityEngine
 			if (!value && was) End(name);
 		}
 		public void SetTrigger(string name) { Begin(name); }
-		public void ResetTrigger(string name) { }
 
 		void Begin(string param)
 		{
@@ -204,7 +193,7 @@ namespace UnityEngine
 
 	public class BoxCollider2D : Collider2D
 	{
-		public Vector2 size = Vector2.one;
+		public Vector2 size = new Vector2(1, 1);
 		internal Bounds World
 		{
 			get

@@ -42,11 +42,8 @@ namespace UnityEngine
 		}
 		public static void Destroy(Object obj) { Engine.Destroy(obj, 0f); }
 		public static void Destroy(Object obj, float t) { Engine.Destroy(obj, t); }
-		public static void DestroyImmediate(Object obj) { Engine.DestroyNow(obj); }
-		public static void DontDestroyOnLoad(Object obj) { }
 		public static T FindObjectOfType<T>() where T : Object { return FindObjectsOfType<T>().FirstOrDefault(); }
 		public static T[] FindObjectsOfType<T>() where T : Object { return Engine.Find(typeof(T)).Cast<T>().ToArray(); }
-		public static Object FindObjectOfType(Type type) { return Engine.Find(type).FirstOrDefault(); }
 	}
 
 	public sealed class GameObject : Object
@@ -118,7 +115,6 @@ namespace UnityEngine
 		public void SendMessage(string method) { Engine.Send(this, method, null, false); }
 		public void SendMessage(string method, object value, SendMessageOptions options = SendMessageOptions.RequireReceiver) { Engine.Send(this, method, value, true); }
 		public void SendMessage(string method, SendMessageOptions options) { Engine.Send(this, method, null, false); }
-		public static GameObject Find(string name) { return Engine.Find(typeof(GameObject)).Cast<GameObject>().FirstOrDefault(g => g.name == name); }
 	}
 
 	public class Component : Object
@@ -156,15 +152,10 @@ namespace UnityEngine
 		[NonSerialized] internal bool awoken, started;
 
 		public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartCoroutine(this, routine); }
-		public Coroutine StartCoroutine(string method) { return StartCoroutine((IEnumerator)GetType().GetMethod(method, Engine.Any).Invoke(this, null)); }
 		public void StopCoroutine(Coroutine routine) { Engine.StopCoroutines(this, c => c == routine); }
-		public void StopCoroutine(IEnumerator routine) { Engine.StopCoroutines(this, c => c.routine == routine); }
 		public void StopAllCoroutines() { Engine.StopCoroutines(this, c => true); }
 		public void Invoke(string method, float time) { Engine.Invoke(this, method, time); }
-		public void CancelInvoke() { Engine.CancelInvoke(this, null); }
-		public void CancelInvoke(string method) { Engine.CancelInvoke(this, method); }
-		public bool IsInvoking(string method) { return Engine.IsInvoking(this, method); }
-		public static void print(object message) { Debug.Log(message); }
+		public void CancelInvoke() { Engine.CancelInvoke(this); }
 	}
 
 	public class ScriptableObject : Object
@@ -200,7 +191,6 @@ namespace UnityEngine
 			if (worldPositionStays) position = world;
 			Engine.ActiveChanged(gameObject, was);
 		}
-		public Transform root { get { Transform t = this; while (t.parentT != null) t = t.parentT; return t; } }
 
 		public Vector3 position
 		{
@@ -218,13 +208,9 @@ namespace UnityEngine
 			get { return parentT == null ? localRotation : parentT.rotation * localRotation; }
 			set { localRotation = parentT == null ? value : Quaternion.Inverse(parentT.rotation) * value; }
 		}
-		public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
 		public Vector3 forward { get { return rotation * Vector3.forward; } }
-		public Vector3 right { get { return rotation * Vector3.right; } }
-		public Vector3 up { get { return rotation * Vector3.up; } }
 		public void LookAt(Transform target) { rotation = Quaternion.LookRotation(target.position - position, Vector3.up); }
 		public void Rotate(float x, float y, float z) { localRotation = localRotation * Quaternion.Euler(x, y, z); }
-		public void Translate(Vector3 by) { position += by; }
 
 		public int childCount { get { return children.Count; } }
 		public Transform GetChild(int i) { return children[i]; }
@@ -239,7 +225,6 @@ namespace UnityEngine
 			return t;
 		}
 		public Transform FindChild(string n) { return Find(n); }
-		public void SetAsLastSibling() { if (parentT != null) { parentT.children.Remove(this); parentT.children.Add(this); } }
 		public IEnumerator GetEnumerator() { return children.ToList().GetEnumerator(); }
 	}
 }

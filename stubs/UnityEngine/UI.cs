@@ -10,13 +10,12 @@ namespace UnityEngine
 	public class CanvasGroup : Behaviour
 	{
 		public float alpha = 1f;
-		public bool interactable = true, blocksRaycasts = true;
 	}
 }
 
 namespace UnityEngine.UI
 {
-	public class Graphic : MonoBehaviour { public Color color = Color.white; }
+	public class Graphic : MonoBehaviour { }
 	public class Text : Graphic { public string text = ""; }
 	public class Image : Graphic { public Sprite sprite; }
 	public class Selectable : MonoBehaviour { public bool interactable = true; }
