@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// A recolouring: each colour of oldColors becomes the colour at the same place in newColors.
-/// PaletteSwapper keeps the recoloured texture in cachedTexture.
+/// PaletteSwapper keeps the recoloured texture in cachedTexture, made from cachedSource.
 /// </summary>
 public class ColorPalette : ScriptableObject
 {
@@ -11,6 +11,8 @@ public class ColorPalette : ScriptableObject
 
 	[HideInInspector]
 	public Texture2D cachedTexture;
+	[HideInInspector]
+	public Texture2D cachedSource;
 
 	/// <summary>
 	/// Colours the palette does not name are kept as they are.

@@ -28,9 +28,9 @@ public class PaletteSwapper : MonoBehaviour
 
     private void SwapColors(ColorPalette palette)
     {
-        // The recolored texture is cached on the palette, so every unit sharing that palette
-        // reuses one copy instead of rebuilding it.
-        if (palette.cachedTexture == null)
+        // The recolored texture is cached on the palette with the texture it was made from, so
+        // every unit sharing that palette and sprite texture reuses one copy instead of rebuilding it.
+        if (palette.cachedTexture == null || palette.cachedSource != spriteRenderer.sprite.texture)
         {
             // GetPixels needs the source texture to be readable, or this throws.
             texture = spriteRenderer.sprite.texture;
@@ -56,6 +56,7 @@ public class PaletteSwapper : MonoBehaviour
             dest.SetPixels(pixels);
             dest.Apply();
             palette.cachedTexture = dest;
+            palette.cachedSource = texture;
         }
 
         // A property block overrides _MainTex for this renderer only, leaving the shared material

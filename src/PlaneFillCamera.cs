@@ -21,6 +21,6 @@ public class PlaneFillCamera : MonoBehaviour
 
         // Stretch the plane to exactly fit within the frustum.
         float height = Mathf.Tan(cam.fieldOfView * Mathf.Deg2Rad * 0.5f) * dist * 2.0f / 10.0f;
-        transform.localScale = new Vector3(Mathf.Round(height * cam.aspect), 1.0f, Mathf.Round(height));
+        transform.localScale = new Vector3(height * cam.aspect, 1.0f, height);
     }
 }

@@ -380,7 +380,7 @@ public class UnitBaseClass : MonoBehaviour
                 {
                     // Halves the speed each frame, e.g. 2, 1, 0.5, ...; a float halved this way
                     // reaches 0 only after many frames.
-                    currentSpeed = currentSpeed - (currentSpeed * 0.5f);
+                    currentSpeed = currentSpeed * 0.5f;
                 }
                 else{
                     currentSpeed = 0;

@@ -84,6 +84,9 @@ public class DuelTests
 	{
 		Scene scene = Fight();
 		Win();
+		Play.Do("wait 0.5", "click Pause");
+		Until(() => Player.CurrentSpeed == 0, 3);
+		Play.Do("click Continue");
 		NextRound();
 		Until(() => Player.IsDead);
 		string look = Commands.Look();

@@ -38,7 +38,11 @@ public class SceneTests
 		Transform sky = scene.camera.transform.Find("Sky");
 		Assert.Equal(new Vector3(10f * 1920 / 1080, 10f, 1f), sky.localScale);
 		Transform haze = Object.FindObjectOfType<PlaneFillCamera>().transform;
-		Assert.Equal(scene.camera.transform.position.z + scene.camera.nearClipPlane + 0.01f, haze.position.z, 3);
+		float dist = scene.camera.nearClipPlane + 0.01f;
+		Assert.Equal(scene.camera.transform.position.z + dist, haze.position.z, 3);
+		float height = 2 * dist * Mathf.Tan(scene.camera.fieldOfView * Mathf.Deg2Rad / 2);
+		Assert.Equal(height * 1920 / 1080, haze.localScale.x * 10, 4);
+		Assert.Equal(height, haze.localScale.z * 10, 4);
 	}
 
 	[Fact]
