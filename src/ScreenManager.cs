@@ -20,13 +20,13 @@ public class ScreenManager : ScriptableObject
             {
                 mScreens = new Dictionary<string, Screen>();
             }
-            // Rebuilds only when the counts differ, adding into the shared static dictionary. Ids
-            // must be unique, since Add throws on a repeat.
+            // Rebuilds only when the counts differ, setting each id in the shared static dictionary,
+            // so ids already there are replaced.
             if (mScreens.Count != list.Count)
             {
                 for(int i=0; i < list.Count; i++)
                 {
-                    mScreens.Add(list[i].Id, list[i]);
+                    mScreens[list[i].Id] = list[i];
                 }
             }
             return mScreens;

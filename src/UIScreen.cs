@@ -129,6 +129,8 @@ public class UIScreen : MonoBehaviour
 
 	public virtual void Show()
 	{
+		// A delayed ForceHide still pending from Hide(float) would hide the screen shown again.
+		CancelInvoke();
 		gameObject.SetActive(true);
 
         #region SCALE
@@ -396,7 +398,7 @@ public class UIScreen : MonoBehaviour
 
 	public static void Hide(string id)
 	{
-		if(activeScreens.ContainsKey(id))
+		if(activeScreens.ContainsKey(id) && activeScreens[id] != null)
 		{
 			UIScreen screen = activeScreens[id];
 			screen.Hide();
@@ -407,7 +409,7 @@ public class UIScreen : MonoBehaviour
 
     public static void ForceHide(string id)
     {
-        if(activeScreens.ContainsKey(id))
+        if(activeScreens.ContainsKey(id) && activeScreens[id] != null)
         {
             UIScreen screen = activeScreens[id];
             screen.ForceHide();

@@ -74,6 +74,10 @@ public class SceneTests
 		Assert.DoesNotContain("screen", Play.Do("look"));
 		Play.Do("click Online");
 		Assert.Contains("[SignIn]", Play.Do("look"));
+		UIScreen.current.Hide(0.2f);
+		UIScreen.Show("SignIn");
+		Play.Do("wait 0.6");
+		Assert.Contains("[SignIn]", Play.Do("look"));
 	}
 
 	[Fact]
