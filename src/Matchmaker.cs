@@ -53,6 +53,13 @@ public class Matchmaker : MonoBehaviour
         // still receive match messages.
         MatchNotFoundMessage.Listener -= OnMatchNotFound;
         MatchFoundMessage.Listener -= OnMatchFound;
+        // The manager outlives this screen, so its answers must not reach a destroyed one; the
+        // session-leave listener stays, as a match's leave comes after this screen is gone.
+        if (GameSparksManager.Instance)
+        {
+            GameSparksManager.Instance.onMatchMake.RemoveListener(OnMatchMake);
+            GameSparksManager.Instance.onMatchMakeError.RemoveListener(OnMatchError);
+        }
     }
     void OnRTSessionLeave() {
         // Undoes the multiplayer flag set when a match is found.
