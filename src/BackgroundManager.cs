@@ -201,11 +201,11 @@ public class BackgroundManager : MonoBehaviour
 
         foreach (Background bg in activeBgs)
         {
-            // Distance of 10 matches one tile width, so only the current tile and its two
+            // Tiles more than one tile width away are hidden, so only the current tile and its two
             // neighbours stay visible.
             float dist = Vector3.Distance(currentBg.Pos, bg.Pos);
 
-            if (dist > 10)
+            if (dist > bgWidth)
             {
                 bg.Go.SetActive(false);
             }

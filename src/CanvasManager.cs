@@ -139,7 +139,7 @@ public class CanvasManager : MonoBehaviour {
     /// </summary>
     void OnAdClick()
     {
-        SwitchToPanel(2);
+        SwitchToPanel((int)Panels.InGamePanel);
         InGamePanelScript.HandleMoreCoins();
     }
 

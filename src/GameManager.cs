@@ -297,7 +297,7 @@ public class GameManager : MonoBehaviour {
 
     IEnumerator ShowDelayedDeathPanel(float secs = 1f){
         yield return new WaitForSeconds(secs);
-        CanvasManager.Instance.SwitchToPanel(4);
+        CanvasManager.Instance.SwitchToPanel((int)CanvasManager.Panels.DeathPanel);
     }
 
 	void OnStoppedTrigger(UnitBaseClass unit){
@@ -363,7 +363,7 @@ public class GameManager : MonoBehaviour {
             enemyInstance.ClearQueues();
         }
         SetGameState(States.Unstarted);
-        CanvasManager.Instance.SwitchToPanel(1);
+        CanvasManager.Instance.SwitchToPanel((int)CanvasManager.Panels.CharacterSelect);
 	}
 
 	void SetPlayerToSpawnPoint(){
@@ -628,14 +628,14 @@ public class GameManager : MonoBehaviour {
         // A time scale of 0 also freezes Time.deltaTime, so the draw timer stops while paused.
         Time.timeScale = 0f;
         SetGameState(States.Paused);
-        CanvasManager.Instance.SwitchToPanel(3);
+        CanvasManager.Instance.SwitchToPanel((int)CanvasManager.Panels.PausePanel);
     }
 
     public void UnPause()
     {
         Time.timeScale = 1f;
         SetGameState(States.Playing);
-        CanvasManager.Instance.SwitchToPanel(2);
+        CanvasManager.Instance.SwitchToPanel((int)CanvasManager.Panels.InGamePanel);
     }
 
 	public void StartGame(){

@@ -112,7 +112,7 @@ public class Matchmaker : MonoBehaviour
         }
 
 		UIScreen.Hide ("Matchmaker");
-		CanvasManager.Instance.SwitchToPanel (1);
+		CanvasManager.Instance.SwitchToPanel ((int)CanvasManager.Panels.CharacterSelect);
     }
 
 	void OnMatchError(GSData error)

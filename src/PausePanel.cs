@@ -196,7 +196,7 @@ public class PausePanel : MonoBehaviour
     void HandleContinue()
     {
         GameManager.Instance.UnPause();
-		CanvasManager.Instance.SwitchToPanel(2);
+		CanvasManager.Instance.SwitchToPanel((int)CanvasManager.Panels.InGamePanel);
     }
 
     void HandleChangeCharacter()

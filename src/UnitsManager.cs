@@ -106,7 +106,7 @@ public class UnitsManager : MonoBehaviour
 		{
 			userSelectedUnit = Units[index];
 			GameManager.Instance.StartGame();
-			CanvasManager.Instance.SwitchToPanel(2);
+			CanvasManager.Instance.SwitchToPanel((int)CanvasManager.Panels.InGamePanel);
 		}
 		else
 		{
