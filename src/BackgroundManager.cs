@@ -89,7 +89,7 @@ public class BackgroundManager : MonoBehaviour
     /// index, to be shown again there); when all are in use it builds a new one from the first
     /// prefab and adds it to the pool.
     /// </summary>
-    GameObject GetRandomBg()
+    GameObject GetPooledBg()
     {
         for(int i=0;i<BgPool.Count;i++)
         {
@@ -110,7 +110,7 @@ public class BackgroundManager : MonoBehaviour
     {
         for (int i = 0; i < 3; i++)
         {
-            GameObject bg = GetRandomBg();
+            GameObject bg = GetPooledBg();
 
             bg.transform.parent = transform;
 
@@ -150,7 +150,7 @@ public class BackgroundManager : MonoBehaviour
         if (floor == null)
         {
             //Floor doent exists, we must create it
-            GameObject bg = GetRandomBg(); 
+            GameObject bg = GetPooledBg(); 
             bg.transform.parent = transform;
             bg.transform.localPosition = new Vector3((currentBg.Id - 1) * bgWidth, 0, 0);
 
@@ -173,7 +173,7 @@ public class BackgroundManager : MonoBehaviour
         if (floor2 == null)
         {
             //Floor doent exists, we must create it
-            GameObject bg = GetRandomBg();
+            GameObject bg = GetPooledBg();
             bg.transform.parent = transform;
             bg.transform.localPosition = new Vector3((currentBg.Id + 1) * bgWidth, 0, 0);
 

@@ -90,7 +90,7 @@ public class CanvasManager : MonoBehaviour {
             GameSparksManager.Instance.onRTSessionLeave.AddListener(OnSessionLeave);
             GameSparksManager.Instance.onDisconnect.AddListener(OnDisconnect);
             GameSparksManager.Instance.onAuthentication.AddListener(OnAuthentication);
-            GameSparksManager.Instance.onRegistratation.AddListener(OnRegistration);
+            GameSparksManager.Instance.onRegistration.AddListener(OnRegistration);
         }
     }
 

@@ -150,36 +150,36 @@ public class GameManager : MonoBehaviour {
 			ExitGame ();
 		}
 		if (roundStarted) {
-			var GOPlayer = playerInstance.UnitClass; 
+			var playerClass = playerInstance.UnitClass; 
 			var enemyClass = isMultiplayer ? opponentInstance.UnitClass : enemyInstance.UnitClass;
-			float distance = Mathf.Abs (GOPlayer.transform.position.x - enemyClass.transform.position.x);
+			float distance = Mathf.Abs (playerClass.transform.position.x - enemyClass.transform.position.x);
 
 			// Only the enemy's HasAttacked is tested here, so the crossing alone draws a round
 			// even when the player never struck.
-			if ((enemyClass.transform.position.x < GOPlayer.transform.position.x) && enemyClass.HasAttacked==true && distance>.5f && !GOPlayer.IsDead && !enemyClass.IsDead) {
+			if ((enemyClass.transform.position.x < playerClass.transform.position.x) && enemyClass.HasAttacked==true && distance>.5f && !playerClass.IsDead && !enemyClass.IsDead) {
                     SetGameState(States.Draw);
                     // A crossed pair means the rivals passed each other: the enemy spawns on the
                     // right, so its x dropping below the player's after an attack, with both alive
                     // and more than 0.5 apart, counts as a draw.
                     CanvasManager.Instance.PlayMessage(2);
                     enemyClass.Animator.SetTrigger("Reset");
-                    GOPlayer.Animator.SetTrigger("Reset");
+                    playerClass.Animator.SetTrigger("Reset");
                     RoundEnd();
                     StartCoroutine(RoundAfterStart(1.8f, true));
                     // The return keeps the both-attacked check below from also ending this same
                     // round in the same frame.
                     return;
 			}
-			if (enemyClass.HasAttacked && GOPlayer.HasAttacked) {
+			if (enemyClass.HasAttacked && playerClass.HasAttacked) {
 				// Both attacks get 1.5 seconds for a death to land. A death ends the round first,
 				// RoundEnd resets the timer, and roundStarted going false stops this check.
 				drawTimer -= Time.deltaTime;
 				if (drawTimer <= 0) {
-                    if(!GOPlayer.IsDead && !enemyClass.IsDead){
+                    if(!playerClass.IsDead && !enemyClass.IsDead){
                         SetGameState(States.Draw);
                         CanvasManager.Instance.PlayMessage(2);
                         enemyClass.Animator.SetTrigger("Reset");
-                        GOPlayer.Animator.SetTrigger("Reset");
+                        playerClass.Animator.SetTrigger("Reset");
                         RoundEnd();
                         StartCoroutine(RoundAfterStart(1.8f, true));
                     }
@@ -408,16 +408,16 @@ public class GameManager : MonoBehaviour {
                 var enemyGO = isMultiplayer ? opponentInstance.Go : enemyInstance.Go;
                 // The experience reward is 20, or 30 if the beaten enemy used its ability, and it
                 // is raised by half below level 10. For example, 30 becomes 45.
-                float coss = enemyClass.UsedAbility ? 30 : 20;
-                int coinss = enemyClass.UsedAbility ? 10 : 5;
+                float xpReward = enemyClass.UsedAbility ? 30 : 20;
+                int coinReward = enemyClass.UsedAbility ? 10 : 5;
                 Vector3 endPosition = enemyGO.transform.position;
                 // z=0.1 moves the loser's body off the fighters' z=0 plane.
                 endPosition.z = 0.1f;
                 enemyGO.transform.position = endPosition;
 
-                coss = playerLevel < 10 ? coss * 1.5f : coss;
-                XPManager.Instance.GrantXp(coss);
-				GiveCoins(coinss);
+                xpReward = playerLevel < 10 ? xpReward * 1.5f : xpReward;
+                XPManager.Instance.GrantXp(xpReward);
+				GiveCoins(coinReward);
 				ShowCoins();
 				currentStreak++;
 				ScoreManager.UpdateScore();

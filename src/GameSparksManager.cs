@@ -17,7 +17,7 @@ public class GameSparksManager : MonoBehaviour
 	public UnityEvent onRTSessionLeave = new UnityEvent();
 	public UnityEvent onDisconnect = new UnityEvent();
 	public UnityEvent<AuthenticationResponse> onAuthentication = new UnityEvent<AuthenticationResponse>();
-	public UnityEvent<RegistrationResponse> onRegistratation = new UnityEvent<RegistrationResponse>();
+	public UnityEvent<RegistrationResponse> onRegistration = new UnityEvent<RegistrationResponse>();
 	public UnityEvent<RTPacket> onRTPacket = new UnityEvent<RTPacket>();
 	public UnityEvent<MatchmakingResponse> onMatchMake = new UnityEvent<MatchmakingResponse>();
 	public UnityEvent<GSData> onMatchMakeError = new UnityEvent<GSData>();
@@ -76,7 +76,7 @@ public class GameSparksManager : MonoBehaviour
 		{
 			if (!registration.HasErrors)
 			{
-				onRegistratation.Invoke(registration);
+				onRegistration.Invoke(registration);
 				return;
 			}
 			new AuthenticationRequest().SetUserName(userName).SetPassword(password).Send(authentication =>

@@ -83,7 +83,7 @@ public class PausePanel : MonoBehaviour
 		GoogleSignOut.onClick.AddListener (() => 
 		{
 
-			HandlesignOut();
+			HandleSignOut();
 		});
 		ExitGame.onClick.AddListener (() => 
 		{
@@ -165,7 +165,7 @@ public class PausePanel : MonoBehaviour
 		Social.ShowLeaderboardUI ();
 	}
 
-	void HandlesignOut()
+	void HandleSignOut()
 	{
 		#if UNITY_ANDROID
 		PlayGamesPlatform.Instance.SignOut ();

@@ -51,10 +51,10 @@ public class StageManager : MonoBehaviour {
     /// </summary>
     GameObject GetStageRandomPool()
     {
-        List<GameObject> test = bgList.FindAll(s => ! s.activeInHierarchy);
-        GameObject xor = test[UnityEngine.Random.Range(0, test.Count)];
-        xor.SetActive(true);
-        return xor;
+        List<GameObject> freeStages = bgList.FindAll(s => ! s.activeInHierarchy);
+        GameObject stage = freeStages[UnityEngine.Random.Range(0, freeStages.Count)];
+        stage.SetActive(true);
+        return stage;
     }
 
     private static System.Predicate<GameObject> adm;
@@ -66,9 +66,9 @@ public class StageManager : MonoBehaviour {
     {
         if (firstLoad)                              //run once
         {
-            GameObject xor = GetStageRandomPool();  //get a random object we haven't used
-            float ugh = xor.GetComponent<StageAsset>().size;                //make sure that random object gets loaded to the correct position (base stage)
-            Stages backyardLevel = new Stages(xor, xor.name, 0, ugh, 0);    //put that stage into the dictionary stage list, starting position is always from 0,0,0
+            GameObject stage = GetStageRandomPool();  //get a random object we haven't used
+            float size = stage.GetComponent<StageAsset>().size;                //make sure that random object gets loaded to the correct position (base stage)
+            Stages backyardLevel = new Stages(stage, stage.name, 0, size, 0);    //put that stage into the dictionary stage list, starting position is always from 0,0,0
             StageList.Add(0, backyardLevel);            
             firstLoad = false;
             currentStage = backyardLevel;
@@ -82,7 +82,7 @@ public class StageManager : MonoBehaviour {
 
         
         Stages left, right;
-        GameObject fuck;
+        GameObject stage;
         // Neighbours are keyed by Index plus or minus one, and TryGetValue leaves them null when
         // absent. They are looked up once, so a neighbour added this frame only counts next frame.
         StageList.TryGetValue(currentStage.Index + 1, out right);
@@ -96,22 +96,22 @@ public class StageManager : MonoBehaviour {
         {            
             if (right == null)                                                  //If right object doesn't exist, means current stage is the only loaded stage, so load next stage and look right
             {
-                fuck = GetStageRandomPool();                                    // go to right of current Stage, get what the size would be to line up left corner of next level
-                float ugh = fuck.GetComponent<StageAsset>().size;
+                stage = GetStageRandomPool();                                    // go to right of current Stage, get what the size would be to line up left corner of next level
+                float size = stage.GetComponent<StageAsset>().size;
                 // Xpos is a centre, so the offset is half of each width: centre 0, width 20 and
                 // next width 10 give 15.
-                fuck.transform.position = new Vector3(currentStage.Xpos + currentStage.Size / 2 + ugh/2, fuck.transform.position.y, fuck.transform.position.z);
-                Stages next = new Stages(fuck, fuck.name, fuck.transform.position.x, ugh, currentStage.Index + 1);
+                stage.transform.position = new Vector3(currentStage.Xpos + currentStage.Size / 2 + size/2, stage.transform.position.y, stage.transform.position.z);
+                Stages next = new Stages(stage, stage.name, stage.transform.position.x, size, currentStage.Index + 1);
                 next.isActive = true;
                 StageList.Add(currentStage.Index + 1, next);
             }
             else if (!right.isActive)                                           // if it exists and its not active
             {
-                fuck = right.StageRef;                               
-                float ugh = fuck.GetComponent<StageAsset>().size;
-                fuck.SetActive(true);
+                stage = right.StageRef;                               
+                float size = stage.GetComponent<StageAsset>().size;
+                stage.SetActive(true);
                 // It is placed against the current stage again each time it is shown.
-                fuck.transform.position = new Vector3(currentStage.Xpos + currentStage.Size / 2 + ugh / 2, fuck.transform.position.y, fuck.transform.position.z);
+                stage.transform.position = new Vector3(currentStage.Xpos + currentStage.Size / 2 + size / 2, stage.transform.position.y, stage.transform.position.z);
             }            
         }
         else if (camPositionToNav < currentStage.Xpos)
@@ -119,20 +119,20 @@ public class StageManager : MonoBehaviour {
             if (left == null) //If left object doesn't exist, means current stage is the only loaded stage, so load next stage and look left
             {
                 //Go back a stage
-                fuck = GetStageRandomPool();
-                float ugh = fuck.GetComponent<StageAsset>().size;
+                stage = GetStageRandomPool();
+                float size = stage.GetComponent<StageAsset>().size;
                 // This mirrors the right side: centre 0, width 20 and next width 10 give -15.
-                fuck.transform.position = new Vector3(currentStage.Xpos - currentStage.Size / 2 - ugh / 2, fuck.transform.position.y, fuck.transform.position.z);
-                Stages next = new Stages(fuck, fuck.name, fuck.transform.position.x, ugh, currentStage.Index - 1);
+                stage.transform.position = new Vector3(currentStage.Xpos - currentStage.Size / 2 - size / 2, stage.transform.position.y, stage.transform.position.z);
+                Stages next = new Stages(stage, stage.name, stage.transform.position.x, size, currentStage.Index - 1);
                 next.isActive = true;
                 StageList.Add(currentStage.Index - 1, next);
             }
             else if (!left.isActive)
             {
-                fuck = left.StageRef;
-                fuck.SetActive(true);
-                float ugh = fuck.GetComponent<StageAsset>().size;
-                fuck.transform.position = new Vector3(currentStage.Xpos - currentStage.Size / 2 - ugh / 2, fuck.transform.position.y, fuck.transform.position.z);
+                stage = left.StageRef;
+                stage.SetActive(true);
+                float size = stage.GetComponent<StageAsset>().size;
+                stage.transform.position = new Vector3(currentStage.Xpos - currentStage.Size / 2 - size / 2, stage.transform.position.y, stage.transform.position.z);
             }
         }
 
