@@ -72,7 +72,7 @@ public class BackgroundManager : MonoBehaviour
         {
             for(int j=0;j<bgPoolSize;j++ )
             {
-                GameObject tempBg = (GameObject) Instantiate(BgPrefabs[i], Vector3.zero, Quaternion.identity);
+                GameObject tempBg = Instantiate(BgPrefabs[i], Vector3.zero, Quaternion.identity);
                 // Pooled tiles are hidden from the hierarchy view and start inactive, so they
                 // count as free.
                 tempBg.hideFlags = HideFlags.HideInHierarchy;
@@ -101,7 +101,7 @@ public class BackgroundManager : MonoBehaviour
         }
 
         //No Activa Go Found in The Bg Pool, make another one
-        GameObject tempBg = (GameObject)Instantiate(BgPrefabs[0], Vector3.zero, Quaternion.identity);
+        GameObject tempBg = Instantiate(BgPrefabs[0], Vector3.zero, Quaternion.identity);
         BgPool.Add(tempBg);
         return tempBg;
     }
@@ -193,11 +193,7 @@ public class BackgroundManager : MonoBehaviour
 
     void HideFarObjects()
     {
-        List<Background> activeBgs = new List<Background>(BgList.FindAll((Background i) =>
-        {
-            bool b = true;
-            return i.Go.activeSelf == b;
-        }));
+        List<Background> activeBgs = BgList.FindAll(i => i.Go.activeSelf);
 
         foreach (Background bg in activeBgs)
         {

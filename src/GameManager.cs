@@ -389,8 +389,7 @@ public class GameManager : MonoBehaviour {
         // Pooled corpses are reused, so sprite, scale and position are all overwritten from the
         // dead unit.
         go.SetActive (true);
-        Vector3 pos = GOcopy.transform.position;
-        go.transform.position = pos;
+        go.transform.position = GOcopy.transform.position;
         go.transform.localScale = GOcopy.transform.localScale;
 		SpriteRenderer plyrSprt = go.GetComponent<SpriteRenderer> ();
 		plyrSprt.sprite = GOcopy.GetComponent<SpriteRenderer> ().sprite;
@@ -442,7 +441,7 @@ public class GameManager : MonoBehaviour {
 						PlayGamesPlatform.Instance.ReportProgress ("YOUR_ACHIEVEMENT_ID_STREAK_30", 100.0f, (bool success) => {
 						});
 					}
-					PlayGamesPlatform.Instance.ReportScore ((long)currentStreak, "YOUR_LEADERBOARD_ID_SURVIVAL", (bool success) => {
+					PlayGamesPlatform.Instance.ReportScore (currentStreak, "YOUR_LEADERBOARD_ID_SURVIVAL", (bool success) => {
 					});
 				}
 				
@@ -610,12 +609,10 @@ public class GameManager : MonoBehaviour {
 		
 	public void SaveData(){
         Debug.Log("save data..");
-        float xp = XPManager.Instance.CurrentXp;
-		float maxxp = XPManager.Instance.MaxXp;
         ZPlayerPrefs.SetInt("playerLevel", playerLevel);
         ZPlayerPrefs.SetInt("coins", coins);
-		ZPlayerPrefs.SetFloat("currentXp",xp);
-		ZPlayerPrefs.SetFloat("maxXp",maxxp);
+		ZPlayerPrefs.SetFloat("currentXp",XPManager.Instance.CurrentXp);
+		ZPlayerPrefs.SetFloat("maxXp",XPManager.Instance.MaxXp);
         ZPlayerPrefs.SetInt("bestStreak", bestStreak);       
 		PlayerPrefs.SetString ("showInstructions", "no");
         ZPlayerPrefs.SetInt("ShowRatingDialog", showRatingDialog);
@@ -885,10 +882,8 @@ public class GameManager : MonoBehaviour {
 
     void setUserAttr()
     {
-        Gender gen = Gender.Female;
-        Analytics.SetUserGender(gen);
-        int age = 2014;
-        Analytics.SetUserBirthYear(age);
+        Analytics.SetUserGender(Gender.Female);
+        Analytics.SetUserBirthYear(2014);
 
     }
 
@@ -900,15 +895,11 @@ public class GameManager : MonoBehaviour {
     void testCommunication()
     {
         Debug.Log("------------------------------------------------------------test communication");
-        int numP = 5;
-        int numC = 100;
-        string activeW = "Weapon_102";
-        string theEvent = "gameOver";
-        Analytics.CustomEvent(theEvent, new Dictionary<string, object>
+        Analytics.CustomEvent("gameOver", new Dictionary<string, object>
             {
-                { "potions", numP },
-                { "coins", numC },
-                { "activeWeapon", activeW }
+                { "potions", 5 },
+                { "coins", 100 },
+                { "activeWeapon", "Weapon_102" }
             });
 
     }

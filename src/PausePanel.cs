@@ -114,10 +114,7 @@ public class PausePanel : MonoBehaviour
     }
 
 	void CheckRateApp (){
-		int timesPlayed = GameManager.Instance.TimesPlayed;
-		int val = GameManager.Instance.ShowRatingDialog;
-
-		if (timesPlayed > 0 && val == 1) {
+		if (GameManager.Instance.TimesPlayed > 0 && GameManager.Instance.ShowRatingDialog == 1) {
 			rateApp.SetActive (true);
 			GameManager.Instance.ShowRatingDialog = 0;
 		}

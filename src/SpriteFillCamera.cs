@@ -27,9 +27,7 @@ public class SpriteFillCamera : MonoBehaviour
 
         Vector3 tempScale = transform.localScale;
         tempScale.x = worldScreenWidth / width;
+        tempScale.y = worldScreenHeight / height;
         transform.localScale = tempScale;
-        Vector3 tempScale2 = transform.localScale;
-        tempScale2.y = worldScreenHeight / height;
-        transform.localScale = tempScale2;
     }
 }

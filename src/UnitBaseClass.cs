@@ -339,7 +339,7 @@ public class UnitBaseClass : MonoBehaviour
 	            GameObject trail = new GameObject(this.tag + "Trail");
 	            trail.transform.position = transform.position;
 	            trail.transform.localScale = transform.localScale;
-	            SpriteTrail spriteTrail = (SpriteTrail)trail.AddComponent<SpriteTrail>();
+	            SpriteTrail spriteTrail = trail.AddComponent<SpriteTrail>();
 	            spriteTrail.SetSprite(GetComponent<SpriteRenderer>().sprite);
 	            spriteTrail.SetTrailColor(Color.blue);
 	            spriteTrail.setTrailLife(0.05f);
