@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>The duel against the computer, level up, trails, palettes, camera, score texts and sounds
-/// (jobs 3, 4, 10, 11, 12), played from the start: fighters 6 apart close at 4 units a second.</summary>
+/// played from the start: fighters 6 apart close at 4 units a second.</summary>
 public class DuelTests
 {
 	static GameManager Game { get { return GameManager.Instance; } }

@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Launch, fighter choice, pause menu, rate prompt and saving (jobs 1, 2, 5, 6, 7), played from the start.</summary>
+/// <summary>Launch, fighter choice, pause menu, rate prompt and saving, played from the start.</summary>
 public class MenuTests
 {
 	static string Panel(string name)

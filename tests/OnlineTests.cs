@@ -7,7 +7,7 @@ using System.Threading;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The online duel (job 8) against the game-server stand-in: this process plays one side
+/// <summary>The online duel against the game-server stand-in: this process plays one side
 /// through the start's scene, a second start (a child process fed typed commands) the other.</summary>
 public class OnlineTests : IDisposable
 {

@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Screens (job 9), scenery (job 10) and GiftCoins (job 14), played from the start.</summary>
+/// <summary>Screens, scenery and GiftCoins, played from the start.</summary>
 public class SceneTests
 {
 	static float[] Shown(string name)
